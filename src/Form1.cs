@@ -760,7 +760,7 @@ namespace mytimer
         private void config_link_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
         {
             config_form cf = new config_form();
-            cf.Show();
+            cf.ShowDialog();
 
             init_config();
         }
