@@ -102,6 +102,9 @@ namespace mytimer
                 {
                     components.Dispose();
                 }
+                // Mono's NotifyIcon does not join components; left to its finalizer it hangs or
+                // crashes the exit.
+                notifyIcon1.Dispose();
             }
             base.Dispose( disposing );
         }
@@ -434,6 +437,8 @@ namespace mytimer
 
         private void Form1_Load(object sender, System.EventArgs e)
         {
+            // Mono raises Load again each time ShowInTaskbar recreates the handle (notify_doubleclick).
+            this.Load -= new System.EventHandler(this.Form1_Load);
             this.read_ds();
             this.ready_log();
 
@@ -936,8 +941,18 @@ namespace mytimer
             save_log();
         }
 
+        // Mono follows the close box's SC_CLOSE at once with WM_CLOSE (16); that one is dropped too.
+        bool close_hidden = false;
+
         protected override void WndProc(ref System.Windows.Forms.Message m)
         {
+            if (m.Msg == 16 && close_hidden)
+            {
+                close_hidden = false;
+                return;
+            }
+            close_hidden = false;
+
             // 274 is WM_SYSCOMMAND and 61536 SC_CLOSE: the close box or Alt+F4 hides the form to
             // the tray instead of closing it.
             if (m.Msg == 274)
@@ -945,6 +960,7 @@ namespace mytimer
                 if (m.WParam.ToInt32() == 61536)
                 {
                     this.notify_doubleclick(new object(), new EventArgs());
+                    close_hidden = true;
                     return;
                 }
             }
@@ -967,11 +983,13 @@ namespace mytimer
 
         private void notify_doubleclick(object sender, System.EventArgs e)
         {
-            if (this.WindowState == FormWindowState.Minimized)
+            // Under Mono a hidden form may still read as Normal, and the state must be Normal
+            // before ShowInTaskbar recreates the window, or it comes back iconified.
+            if (!this.Visible || this.WindowState == FormWindowState.Minimized)
             {
+                this.WindowState = FormWindowState.Normal;
                 this.ShowInTaskbar = true;
                 this.Show();
-                this.WindowState = FormWindowState.Normal;
                 this.menuItem2.Text = "隠す";
             }
             else

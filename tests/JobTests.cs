@@ -296,7 +296,16 @@ namespace mytimer.Tests
             Assert.Equal(2, f.today_log.turns.Count);
             Assert.False(boot_check[0]);
 
+            // The close box as Mono sends it: SC_CLOSE, then WM_CLOSE.
             File.Delete("log.config");
+            Call(f, "WndProc", Message.Create(f.Handle, 274, (IntPtr)61536, IntPtr.Zero));
+            Call(f, "WndProc", Message.Create(f.Handle, 16, IntPtr.Zero, IntPtr.Zero));
+            Assert.False(f.Visible);
+            Assert.False(File.Exists("log.config"));
+            Call(f, "notify_doubleclick", f, EventArgs.Empty);
+            Assert.True(f.Visible);
+            Assert.Equal(2, f.today_log.turns.Count);
+
             Call(f, "menuItem3_Click", f, EventArgs.Empty);
             Assert.True(File.Exists("ds.config"));
             Assert.True(File.Exists("log.config"));
