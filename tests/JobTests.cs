@@ -139,6 +139,29 @@ namespace mytimer.Tests
             Call(f, "tick", f, EventArgs.Empty);
             Assert.Equal(2, f.today_log.turns.Count);
             Assert.Equal(1, f.daySummaries.Tables["repo"].Rows.Count);
+
+            // A still cursor after 11 counted ticks is idle time.
+            f.GetType().GetField("cursor", All).SetValue(f, Cursor.Position);
+            f.cursor_count = 11;
+            DateTime fin = Last(f).fin;
+            Call(f, "tick", f, EventArgs.Empty);
+            Assert.Equal(fin, Last(f).fin);
+        }
+
+        [Fact]
+        public void J2_midnight_stores_the_finished_day_and_shows_the_date_message()
+        {
+            config con = new config();
+            con.date_changed.check = true;
+            Form1 f = StartWith(con);
+            DateTime yesterday = DateTime.Now.Date.AddDays(-1);
+            f.today_log.date = yesterday;
+
+            Call(f, "tick", f, EventArgs.Empty);
+            Assert.Equal(con.date_changed.text, Application.OpenForms.OfType<message>().Single().Message);
+            Assert.Equal(DateTime.Now.Date, f.today_log.date);
+            DaySummarySet.repoRow row = (DaySummarySet.repoRow)f.daySummaries.Tables["repo"].Rows[0];
+            Assert.Equal(yesterday.Day, row.day);
         }
 
         [Fact]
