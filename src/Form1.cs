@@ -382,9 +382,8 @@ namespace mytimer
                 while (true)
                 {
                     XmlSerializer serializer = new XmlSerializer(typeof(config));
-                    FileStream fs = new FileStream("config.xml", FileMode.Open);
-                    this.con = (config)serializer.Deserialize(fs);
-                    fs.Close();
+                    using (FileStream fs = new FileStream("config.xml", FileMode.Open))
+                        this.con = (config)serializer.Deserialize(fs);
 
 
                     if (this.con.boot.Length != 0 && this.con.day.Length != 0 && this.con.Version >= version)
@@ -448,8 +447,9 @@ namespace mytimer
             init_config();
 
             // ShowDialog blocks its thread, so running it here lets Load finish and the timer
-            // start while the quote is open.
+            // start while the quote is open; a form needs an STA thread.
             Thread hoge = new Thread(new ThreadStart(today_word));
+            hoge.SetApartmentState(ApartmentState.STA);
             hoge.Start();
 
             //thisformの前回以前までに経過した分には本日の言葉を表示しない
@@ -480,26 +480,32 @@ namespace mytimer
                 FileStream fs2 = new FileStream("word.xml", FileMode.Open);
                 this.Quotes = (Quote[])serializer2.Deserialize(fs2);
                 fs2.Close();
+                // Every quote may have been deleted in words_form.
+                if (this.Quotes.Length == 0)
+                    return;
 
                 Random r = new Random();
-                // An empty quote array makes Next(0, 0) return 0 and this index throw.
                 Quote w = this.Quotes[r.Next(0, this.Quotes.Length)];
 
                 word_of_today wordform = new word_of_today();
                 wordform.set(w.text, w.author);
                 wordform.ShowDialog();
 
-                this.wordbox.Text = w.text + Environment.NewLine + w.author;
-                this.toolTip1.SetToolTip(this.wordbox, w.text + Environment.NewLine + w.author);
+                // wordbox and toolTip1 belong to the form's thread; the form may be closed by now.
+                if (!this.IsDisposed)
+                    this.Invoke(new MethodInvoker(delegate
+                    {
+                        this.wordbox.Text = w.text + Environment.NewLine + w.author;
+                        this.toolTip1.SetToolTip(this.wordbox, w.text + Environment.NewLine + w.author);
+                    }));
             }
         }
 
         public string get_date_string()
         {
             //DateTime - 10桁の文字列に
-            string str = DateTime.Now.Date.ToString();
-            // Keeps the first ten characters of the culture's date text, e.g. yyyy/MM/dd 0:00:00
-            // becomes yyyy-MM-dd; a shorter string throws IndexOutOfRangeException.
+            string str = DateTime.Now.Date.ToString("yyyy/MM/dd", System.Globalization.DateTimeFormatInfo.InvariantInfo);
+            // Whatever the user's locale, yyyy/MM/dd becomes yyyy-MM-dd.
             str = str.Replace("/", "-");
             return str[0] + "" + str[1] + "" + str[2] + "" + str[3] + "" + str[4] + "" + str[5] + "" + str[6] + "" + str[7] + "" + str[8] + "" + str[9];
         }

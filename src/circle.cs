@@ -149,7 +149,8 @@ namespace mytimer
 			 } 
 			
 			 float width = 3.0f;
-			 e.Graphics.DrawEllipse(new Pen(frame_color), width, width, 
+			 using(Pen pen = new Pen(frame_color))
+			 e.Graphics.DrawEllipse(pen, width, width, 
 			 	 74f, 
 			 	 74f);
 			 	 
@@ -161,7 +162,8 @@ namespace mytimer
 			 // pie.
 			 if(contents.Length == 1)
 			 {
-			 	 e.Graphics.FillEllipse(new SolidBrush(contents[0].color),
+			 	 using(SolidBrush brush = new SolidBrush(contents[0].color))
+			 	 e.Graphics.FillEllipse(brush,
 			 	 	 width+1, width+1,
 			 	 	 72f,
 			 	 	 72f);
@@ -169,7 +171,8 @@ namespace mytimer
 			 }
 			 for(int i=0; i<contents.Length; ++i)
 			 {
-			 	 e.Graphics.FillPie(new SolidBrush(contents[i].color),
+			 	 using(SolidBrush brush = new SolidBrush(contents[i].color))
+			 	 e.Graphics.FillPie(brush,
 			   	   width+1, width+1, 
 			   	   72f,
 			   	   72f,

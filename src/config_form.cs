@@ -523,9 +523,8 @@ namespace mytimer {
 			if(System.IO.File.Exists("config.xml")) {
 				System.Xml.Serialization.XmlSerializer serializer =
 					new System.Xml.Serialization.XmlSerializer(typeof(config));
-				FileStream fs = new FileStream("config.xml", System.IO.FileMode.Open);
-				con = (config)serializer.Deserialize(fs);
-				fs.Close();
+				using(FileStream fs = new FileStream("config.xml", System.IO.FileMode.Open))
+					con = (config)serializer.Deserialize(fs);
 				// Files with an empty boot or day list, or a Version below 1.2, are replaced by
 				// defaults in memory only. The file on disk stays as it is until something writes
 				// it.

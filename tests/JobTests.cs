@@ -275,21 +275,29 @@ namespace mytimer.Tests
         [Fact]
         public void J7_word_of_today_shows_a_quote_then_wordbox_holds_it()
         {
+            config con = new config();
+            con.today_word = true;
+            // A list saved with every quote deleted shows nothing.
+            Write("word.xml", new Quote[0]);
+            Call(StartWith(con), "today_word");
+
             Quote a = new Quote(), b = new Quote();
             a.text = "one"; a.author = "x";
             b.text = "two"; b.author = "y";
             Write("word.xml", new[] { a, b });
-            config con = new config();
-            con.today_word = true;
-            Form1 f = StartWith(con);
+            Form1 f = Start();
 
             word_of_today w = WaitFor(() => Application.OpenForms.OfType<word_of_today>().FirstOrDefault());
             string text = Get<Label>(w, "textbox").Text, author = Get<Label>(w, "authorbox").Text;
             Assert.Contains(text, new[] { "one", "two" });
-            w.Invoke(new MethodInvoker(w.Close));
+            Assert.Equal(ApartmentState.STA, (ApartmentState)w.Invoke(new Func<ApartmentState>(() => Thread.CurrentThread.GetApartmentState())));
             Label wordbox = Get<Label>(f, "wordbox");
+            Thread setter = null;
+            wordbox.TextChanged += delegate { setter = Thread.CurrentThread; };
+            w.Invoke(new MethodInvoker(w.Close));
             WaitFor(() => wordbox.Text == "" ? null : wordbox.Text);
             Assert.Equal(text + Environment.NewLine + author, wordbox.Text);
+            Assert.Same(Thread.CurrentThread, setter);
         }
 
         [Fact]
