@@ -448,9 +448,9 @@ namespace mytimer
 
             // ShowDialog blocks its thread, so running it here lets Load finish and the timer
             // start while the quote is open; a form needs an STA thread.
-            Thread hoge = new Thread(new ThreadStart(today_word));
-            hoge.SetApartmentState(ApartmentState.STA);
-            hoge.Start();
+            Thread word_thread = new Thread(new ThreadStart(today_word));
+            word_thread.SetApartmentState(ApartmentState.STA);
+            word_thread.Start();
 
             //thisformの前回以前までに経過した分には本日の言葉を表示しない
             int span = (int)today_log.get_span().TotalMinutes;
@@ -476,10 +476,10 @@ namespace mytimer
         {
             if (File.Exists("word.xml") & this.con.today_word == true)
             {
-                XmlSerializer serializer2 = new XmlSerializer(typeof(Quote[]));
-                FileStream fs2 = new FileStream("word.xml", FileMode.Open);
-                this.Quotes = (Quote[])serializer2.Deserialize(fs2);
-                fs2.Close();
+                XmlSerializer serializer = new XmlSerializer(typeof(Quote[]));
+                FileStream fs = new FileStream("word.xml", FileMode.Open);
+                this.Quotes = (Quote[])serializer.Deserialize(fs);
+                fs.Close();
                 // Every quote may have been deleted in words_form.
                 if (this.Quotes.Length == 0)
                     return;

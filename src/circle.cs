@@ -154,7 +154,7 @@ namespace mytimer
 			 	 74f, 
 			 	 74f);
 			 	 
-			 // Recomputes the cached sum once per paint; get_fin_angle divides by total_, and the
+			 // Recomputes the cached sum once per paint; get_sweep_angle divides by total_, and the
 			 // getter never yields zero, so an all-zero list gives zero-degree slices instead of a
 			 // division error.
 			 total_ = total;
@@ -176,7 +176,7 @@ namespace mytimer
 			   	   width+1, width+1, 
 			   	   72f,
 			   	   72f,
-			   	   (float)get_start_angle(), (float)get_fin_angle(i));
+			   	   (float)get_start_angle(), (float)get_sweep_angle(i));
 			 }
 			 // Resets the running angle so every paint starts slices at the top (270 degrees)
 			 // again.
@@ -187,7 +187,7 @@ namespace mytimer
 		 {
 		 	 return angle%360;
 		 }
-		 private int get_fin_angle(int x)
+		 private int get_sweep_angle(int x)
 		 {
 		 	 // Sweep of this slice in degrees, truncated by integer division; e.g. values 1 and 2
 		 	 // give 120 and 240. Truncation can leave a gap before the start point, and angle
