@@ -669,7 +669,7 @@ namespace mytimer
             int hour;
             // TickCount is a signed millisecond count that turns negative after about 24.9 days of
             // uptime. E.g. 3725 s gives sec 5 and min 62, then min 2 and hour 1.
-            int tickcount = Convert.ToInt32(Environment.TickCount / 1000);
+            int tickcount = Environment.TickCount / 1000;
             sec = tickcount % 60;
             min = (tickcount - sec) / 60;
             hour = min;

@@ -176,7 +176,7 @@ namespace mytimer
 			   	   width+1, width+1, 
 			   	   72f,
 			   	   72f,
-			   	   (float)get_start_angle(), (float)get_sweep_angle(i));
+			   	   get_start_angle(), get_sweep_angle(i));
 			 }
 			 // Resets the running angle so every paint starts slices at the top (270 degrees)
 			 // again.

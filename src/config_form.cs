@@ -469,7 +469,7 @@ namespace mytimer {
 		/// </summary>
 		private void renew() {
 			// con.distance must be at least 1, the box's Minimum, or setting Value throws.
-			this.distancebox.Value = (Decimal)con.distance;
+			this.distancebox.Value = con.distance;
 			if(this.which.SelectedIndex==0) {
 				for(int i=0;i<12;i++) {
 					tb[i].Text = con.day[i].text;
