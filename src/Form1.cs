@@ -538,8 +538,7 @@ namespace mytimer
                     {
                         // Same day as the stored log: the time since it was saved is not counted,
                         // a new turn starts now.
-                        turn_log tl = new turn_log();
-                        this.today_log.turns.Add(tl);
+                        this.today_log.turns.Add(new turn_log());
 
                         for (int i = 0; i < 12; i++)
                         {
@@ -570,8 +569,7 @@ namespace mytimer
                 }
                 else
                 {
-                    turn_log tl = new turn_log();
-                    this.today_log.turns.Add(tl);
+                    this.today_log.turns.Add(new turn_log());
 
                     for (int i = 0; i < 12; i++)
                     {
@@ -583,11 +581,9 @@ namespace mytimer
 
         private void save_log()
         {
-            string file = "log.config";
-
             XmlSerializer serializer = new XmlSerializer(typeof(UsageLog));
             // FileMode.Create truncates, so log.config holds only the current day.
-            FileStream fs = new FileStream(file, FileMode.Create);
+            FileStream fs = new FileStream("log.config", FileMode.Create);
             serializer.Serialize(fs, this.today_log);
             fs.Close();
         }
@@ -978,8 +974,7 @@ namespace mytimer
         {
             // Measures since-boot time from now and resets its reminders; today's total keeps
             // every earlier turn.
-            turn_log tl = new turn_log();
-            this.today_log.turns.Add(tl);
+            this.today_log.turns.Add(new turn_log());
 
             for (int i = 0; i < 12; i++)
             {

@@ -21,8 +21,7 @@ namespace mytimer
 
             for (int i = 0; i < this.turns.Count; i++)
             {
-                turn_log tmp = (turn_log)this.turns[i];
-                span += tmp.get_span();
+                span += ((turn_log)this.turns[i]).get_span();
             }
             return span;
         }
@@ -37,8 +36,7 @@ namespace mytimer
         /// </summary>
         public UsageLog()
         {
-            turn_log tmp = new turn_log();
-            this.turns.Add(tmp);
+            this.turns.Add(new turn_log());
 
             this.date = System.DateTime.Now.Date;
         }

@@ -488,11 +488,10 @@ namespace mytimer {
 		}
 
 		private void save_Click(object sender, System.EventArgs e) {
-			string fileName = "config.xml";
 			System.Xml.Serialization.XmlSerializer serializer =
 				new System.Xml.Serialization.XmlSerializer(typeof(config));
 			// FileMode.Create truncates an existing file before con is written.
-			FileStream fs = new FileStream(fileName, System.IO.FileMode.Create);
+			FileStream fs = new FileStream("config.xml", System.IO.FileMode.Create);
 			serializer.Serialize(fs, con);
 			fs.Close();
 			this.Close();
@@ -503,12 +502,10 @@ namespace mytimer {
 		/// </summary>
 		private void button1_Click(object sender, System.EventArgs e) {
 			if(new_check || !System.IO.File.Exists("config.xml")) {
-				string fileName = "config.xml";
 				System.Xml.Serialization.XmlSerializer serializer =
 					new System.Xml.Serialization.XmlSerializer(typeof(config));
-				FileStream fs = new FileStream(fileName, System.IO.FileMode.Create);
-				config c = new config();
-				serializer.Serialize(fs, c);
+				FileStream fs = new FileStream("config.xml", System.IO.FileMode.Create);
+				serializer.Serialize(fs, new config());
 				fs.Close();
 			}
 			this.Close();
@@ -639,12 +636,10 @@ namespace mytimer {
 		/// </summary>
 		private void closing(object sender, System.ComponentModel.CancelEventArgs e) {
 			if(!System.IO.File.Exists("config.xml")) {
-				string fileName = "config.xml";
 				System.Xml.Serialization.XmlSerializer serializer =
 					new System.Xml.Serialization.XmlSerializer(typeof(config));
-				FileStream fs = new FileStream(fileName, System.IO.FileMode.Create);
-				config c = new config();
-				serializer.Serialize(fs, c);
+				FileStream fs = new FileStream("config.xml", System.IO.FileMode.Create);
+				serializer.Serialize(fs, new config());
 				fs.Close();
 			}
 		}
