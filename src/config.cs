@@ -19,7 +19,7 @@ namespace mytimer
 		/// </summary>
 		public Reminder[] day = new Reminder[12];
 
-		public double Version = 1.2;
+		public double Version = Form1.version;
 		
 		public config()
 		{
@@ -47,9 +47,8 @@ namespace mytimer
 			day[9] = new Reminder("今日は、5時間過ぎたよ");
 			day[10] = new Reminder("今日は、5時間半過ぎたよ");
 			day[11] = new Reminder("今日は、6時間過ぎたよ");
-			// Reassigned after the field initializer, so the value is 1.2 however the object is
-			// built.
-			Version = 1.2;
+			// A new config gets Form1.version; XmlSerializer then sets the Version stored in the file.
+			Version = Form1.version;
 		}
 	}
 	public class Reminder

@@ -522,10 +522,10 @@ namespace mytimer {
 					new System.Xml.Serialization.XmlSerializer(typeof(config));
 				using(FileStream fs = new FileStream("config.xml", System.IO.FileMode.Open))
 					con = (config)serializer.Deserialize(fs);
-				// Files with an empty boot or day list, or a Version below 1.2, are replaced by
-				// defaults in memory only. The file on disk stays as it is until something writes
-				// it.
-				if(con.boot.Length == 0 || con.day.Length == 0 || con.Version < 1.2) {
+				// Files with an empty boot or day list, or a Version below Form1.version, are
+				// replaced by defaults in memory only. The file on disk stays as it is until
+				// something writes it.
+				if(con.boot.Length == 0 || con.day.Length == 0 || con.Version < Form1.version) {
 					con = new config();
 				}
 			}
