@@ -507,7 +507,7 @@ namespace mytimer
             string str = DateTime.Now.Date.ToString("yyyy/MM/dd", System.Globalization.DateTimeFormatInfo.InvariantInfo);
             // Whatever the user's locale, yyyy/MM/dd becomes yyyy-MM-dd.
             str = str.Replace("/", "-");
-            return str[0] + "" + str[1] + "" + str[2] + "" + str[3] + "" + str[4] + "" + str[5] + "" + str[6] + "" + str[7] + "" + str[8] + "" + str[9];
+            return str.Substring(0, 10);
         }
 
         /// <summary>
