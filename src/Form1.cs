@@ -835,17 +835,17 @@ namespace mytimer
 
             pm.Add(new System.DateTime(lg.date.Year, lg.date.Month, lg.date.Day, 23, 59, 59));
 
-            content[] a_c = new content[am.Count - 1];
+            content[] am_contents = new content[am.Count - 1];
 
             for (int n = 0; n < am.Count - 1; n += 2)
             {
-                a_c[n] = new content(get_dis_minutes((DateTime)am[n + 1], (DateTime)am[n]), Color.LightGray);
+                am_contents[n] = new content(get_dis_minutes((DateTime)am[n + 1], (DateTime)am[n]), Color.LightGray);
                 
                 // Stops at the last segment when the count is even; e.g. midnight, 9:00, 10:00,
                 // 11:59:59 gives gray 540, navy 60, gray 119.
                 if (n >= am.Count - 2) break;
                 
-                a_c[n + 1] = new content(get_dis_minutes((DateTime)am[n + 2], (DateTime)am[n + 1]), Color.Navy);
+                am_contents[n + 1] = new content(get_dis_minutes((DateTime)am[n + 2], (DateTime)am[n + 1]), Color.Navy);
             }
 
             // An odd count means the morning ended in use; a near-zero idle gap at noon keeps the
@@ -853,19 +853,19 @@ namespace mytimer
             if (am.Count % 2 == 1)
                 pm.Insert(1, new DateTime(lg.date.Year, lg.date.Month, lg.date.Day, 12, 0, 0, 1));
 
-            content[] b_c = new content[pm.Count - 1];
+            content[] pm_contents = new content[pm.Count - 1];
 
             for (int n = 0; n < pm.Count - 1; n += 2)
             {
-                b_c[n] = new content(get_dis_minutes((DateTime)pm[n + 1], (DateTime)pm[n]),Color.LightGray);
+                pm_contents[n] = new content(get_dis_minutes((DateTime)pm[n + 1], (DateTime)pm[n]),Color.LightGray);
                 
                 if (n >= pm.Count - 2) break;
                 
-                b_c[n + 1] = new content(get_dis_minutes((DateTime)pm[n + 2], (DateTime)pm[n + 1]), Color.Navy);
+                pm_contents[n + 1] = new content(get_dis_minutes((DateTime)pm[n + 2], (DateTime)pm[n + 1]), Color.Navy);
             }
 
-            this.am_.Contents = a_c;
-            this.pm_.Contents = b_c;
+            this.am_.Contents = am_contents;
+            this.pm_.Contents = pm_contents;
         }
 
         private void report_link_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
