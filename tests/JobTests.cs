@@ -275,17 +275,19 @@ namespace mytimer.Tests
         [Fact]
         public void J7_word_of_today_shows_a_quote_then_wordbox_holds_it()
         {
+            // A list saved with every quote deleted shows nothing (called here, not on Load's thread).
+            Form1 e = StartWith(new config());
+            Get<config>(e, "con").today_word = true;
+            Write("word.xml", new Quote[0]);
+            Call(e, "today_word");
+
             config con = new config();
             con.today_word = true;
-            // A list saved with every quote deleted shows nothing.
-            Write("word.xml", new Quote[0]);
-            Call(StartWith(con), "today_word");
-
             Quote a = new Quote(), b = new Quote();
             a.text = "one"; a.author = "x";
             b.text = "two"; b.author = "y";
             Write("word.xml", new[] { a, b });
-            Form1 f = Start();
+            Form1 f = StartWith(con);
 
             word_of_today w = WaitFor(() => Application.OpenForms.OfType<word_of_today>().FirstOrDefault());
             string text = Get<Label>(w, "textbox").Text, author = Get<Label>(w, "authorbox").Text;
